@@ -1,0 +1,3 @@
+struct Defines {
+    public const string ModuleName = "AUDITI";
+}
