@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using dus.Csharp;
-using Dr = dus.Csharp.DataReadStream;
-using Dw = dus.Csharp.DataWriteStream;
-using Pkt = dus.Csharp.Packet;
-using Ipc = Ipc2.CSharp;
 namespace Ixvera.IFace.Auditi
 {
 	public enum ActionDetail
