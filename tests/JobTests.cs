@@ -104,6 +104,8 @@ namespace Auditi.Tests
             Assert.Equal(items, settings.GetSetting(new List<string> { "a", "b" }));
             settings.SetSetting(items);
             Assert.Equal(possible, settings.GetPossibleValues("a"));
+            var withNullList = new PossibleValues { Values = { null, new List<string> { "1" } } };
+            Assert.Equal(withNullList, new PossibleValues(withNullList));
             Assert.Equal(new[] {
                 new object[] { "GetSettingsServer", "settings client" },
                 new object[] { "GetSetting", new List<string> { "a", "b" } },
