@@ -89,7 +89,7 @@ namespace Ixvera.IFace.Auditi
 			var send = ch.Allocate(9);
 			IntMarshaller.Encode(send.Writer, 0, ch);
 			ByteMarshaller.Encode(send.Writer, 0, ch);
-			IntMarshaller.Encode(send.Writer, 0, ch);
+			IntMarshaller.Encode(send.Writer, (int)FunctionID.AUDITSERVICE__CONNECT, ch);
 
 			var buffer = ch.Send(send, true);
 			var servPtr = AuditServiceMarshaller.Decode(buffer.Reader, ch, brokers);

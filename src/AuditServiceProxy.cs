@@ -54,7 +54,7 @@ namespace Ixvera.IFace.Auditi
 
 				IntMarshaller.Encode(send.Writer, StubId, mConnectionHandler);
 				ByteMarshaller.Encode(send.Writer, mModuleId, mConnectionHandler);
-				IntMarshaller.Encode(send.Writer, 1, mConnectionHandler);
+				IntMarshaller.Encode(send.Writer, (int)FunctionID.AUDITSERVICE__REMOVE_REF, mConnectionHandler);
 				IntMarshaller.Encode(send.Writer, mReferenceCount, mConnectionHandler);
 
 				ByteStream receive = mConnectionHandler.Send(send, true);
@@ -85,7 +85,7 @@ namespace Ixvera.IFace.Auditi
 
 			IntMarshaller.Encode(send.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(send.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(send.Writer, 2, mConnectionHandler);
+			IntMarshaller.Encode(send.Writer, (int)FunctionID.AUDITSERVICE_REGISTER_CLIENT, mConnectionHandler);
 			Ixvera.Proglibs.Ipc2.StringMarshaller.Encode(send.Writer, name, mConnectionHandler);
 
 			var receive = mConnectionHandler.Send(send, true);
@@ -105,7 +105,7 @@ namespace Ixvera.IFace.Auditi
 
 			IntMarshaller.Encode(send.Writer, StubId, mConnectionHandler);
 			ByteMarshaller.Encode(send.Writer, mModuleId, mConnectionHandler);
-			IntMarshaller.Encode(send.Writer, 3, mConnectionHandler);
+			IntMarshaller.Encode(send.Writer, (int)FunctionID.AUDITSERVICE_GET_SETTINGS_SERVER, mConnectionHandler);
 			Ixvera.Proglibs.Ipc2.StringMarshaller.Encode(send.Writer, name, mConnectionHandler);
 
 			var receive = mConnectionHandler.Send(send, true);

@@ -43,7 +43,7 @@ namespace Ixvera.IFace.Auditi
             ByteStream byteStream =  mConnectionHandler.Allocate(13);
             IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
             ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-            IntMarshaller.Encode(byteStream.Writer, 4, mConnectionHandler);
+            IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION__REMOVE_REF, mConnectionHandler);
             IntMarshaller.Encode(byteStream.Writer, mReferenceCount, mConnectionHandler);
             ByteStream result = mConnectionHandler.Send(byteStream, true);
             mConnectionHandler.Free(result);
@@ -67,7 +67,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 5, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_UNREGISTER, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
          GC.KeepAlive(this);
@@ -81,7 +81,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 6, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_GET_AUDITLOG_FILE, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, filepath, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -105,7 +105,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 7, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_CLEAR_AUDITLOG, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
@@ -121,7 +121,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 8, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_LOGIN, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, user, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, warnings, mConnectionHandler);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
@@ -138,7 +138,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 9, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_LOGOUT, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, user, mConnectionHandler, mBrokers);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -155,7 +155,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 10, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_SEND_USER_PASSWORD_RESET_EMAIL, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, emailAddress, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
@@ -172,7 +172,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 11, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_USER_PASSWORD, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -190,7 +190,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 12, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_DOMAIN_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -210,7 +210,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 13, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_USER_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -230,7 +230,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 14, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_GROUP_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -250,7 +250,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 15, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_OPERATOR_PANEL_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -270,7 +270,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 16, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_WORKFLOW_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -290,7 +290,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 17, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_HOTFOLDER_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -310,7 +310,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 18, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_SECURE_DOCBOX_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -330,7 +330,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 19, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_COPY_DESTINATION_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -350,7 +350,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 20, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_SCAN_PROFILES_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -370,7 +370,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 21, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_SMB_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -390,7 +390,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 22, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_FONT_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -410,7 +410,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 23, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_REMOTE_MANAGER_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -430,7 +430,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 24, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_BACKUPS, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -450,7 +450,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 25, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_TRUSTED_CERTIFICATES, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -470,7 +470,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 26, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_IPSEC_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -490,7 +490,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 27, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_SYSTEM_UPDATES, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -510,7 +510,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 28, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_REMOTE_UPDATES, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -530,7 +530,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 29, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_WINDOWS_UPDATES, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -548,7 +548,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 30, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_PASSWORD_CHANGE, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, user, mConnectionHandler, mBrokers);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -564,7 +564,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 31, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_CONFIGURATION_CHANGED, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           ChangedItemsMarshaller.Encode(byteStream.Writer, items, mConnectionHandler, mBrokers);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -581,7 +581,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 32, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_ACTION_TRIGGERED, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           EventOutcomeMarshaller.Encode(byteStream.Writer, outcome, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, actionId, mConnectionHandler);
@@ -597,7 +597,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 33, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_SYSTEM_SECURE_WIPE, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
@@ -610,7 +610,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 34, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_REINSTALLATION_CONFIRMED, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
          GC.KeepAlive(this);
@@ -623,7 +623,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 35, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_SYSTEM_REINSTALLED, mConnectionHandler);
           ReinstallReasonMarshaller.Encode(byteStream.Writer, reason, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
@@ -638,7 +638,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 36, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_SYSTEM_STATUS_CHANGED, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, item, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, status, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -654,7 +654,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 37, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_JOB_STATUS_CHANGED, mConnectionHandler);
           JobMarshaller.Encode(byteStream.Writer, item, mConnectionHandler, mBrokers);
           JobStatusMarshaller.Encode(byteStream.Writer, status, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
@@ -671,7 +671,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 38, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_JOB_ACTION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           JobsMarshaller.Encode(byteStream.Writer, items, mConnectionHandler, mBrokers);
           JobActionMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
@@ -686,7 +686,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 39, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_INTEGRITY_GUARD_TRIGGERED, mConnectionHandler);
          ByteStream result = mConnectionHandler.Send(byteStream, true);
          mConnectionHandler.Free(result);
          GC.KeepAlive(this);
@@ -701,7 +701,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 40, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_RAW_MESSAGE, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, rawMessage, mConnectionHandler);
           StringMarshaller.Encode(byteStream.Writer, serverTime, mConnectionHandler);
           EventSeverityMarshaller.Encode(byteStream.Writer, severity, mConnectionHandler);
@@ -720,7 +720,7 @@ namespace Ixvera.IFace.Auditi
          ByteStream byteStream = mConnectionHandler.Allocate(size);
          IntMarshaller.Encode(byteStream.Writer, StubId, mConnectionHandler);
          ByteMarshaller.Encode(byteStream.Writer, mModuleId , mConnectionHandler);
-         IntMarshaller.Encode(byteStream.Writer, 41, mConnectionHandler);
+         IntMarshaller.Encode(byteStream.Writer, (int)FunctionID.SERVERSESSION_LOG_EDIT_WEBDAV_CONFIGURATION, mConnectionHandler);
           UserIdentificationMarshaller.Encode(byteStream.Writer, requestedBy, mConnectionHandler, mBrokers);
           StringMarshaller.Encode(byteStream.Writer, name, mConnectionHandler);
           ActionDetailMarshaller.Encode(byteStream.Writer, action, mConnectionHandler);
