@@ -80,11 +80,11 @@ namespace Ixvera.IFace.Auditi
 				string name = StringMarshaller.Decode(data.Reader, ch);
 				 
 				ch.Free(data);
-				var auditService__register_client__SMDeviceclient2 = Instance.RegisterClient(name);
+				var serverSession = Instance.RegisterClient(name);
 				int returnEntrySize = 0;
-				returnEntrySize = returnEntrySize + ServerSessionMarshaller.SizeOf(auditService__register_client__SMDeviceclient2);
+				returnEntrySize = returnEntrySize + ServerSessionMarshaller.SizeOf(serverSession);
 				returnVal = ch.Allocate(returnEntrySize);
-				ServerSessionMarshaller.Encode(returnVal.Writer, auditService__register_client__SMDeviceclient2, ch, mBrokers);
+				ServerSessionMarshaller.Encode(returnVal.Writer, serverSession, ch, mBrokers);
 				break;
 			}
 			// Get server settings.
@@ -93,11 +93,11 @@ namespace Ixvera.IFace.Auditi
 				string name = StringMarshaller.Decode(data.Reader, ch);
 				 
 				ch.Free(data);
-				var auditService__get_settings_server__SMDeviceclient2 = Instance.GetSettingsServer(name);
+				var settings = Instance.GetSettingsServer(name);
 				int returnEntrySize = 0;
-				returnEntrySize = returnEntrySize + SettingsMarshaller.SizeOf(auditService__get_settings_server__SMDeviceclient2);
+				returnEntrySize = returnEntrySize + SettingsMarshaller.SizeOf(settings);
 				returnVal = ch.Allocate(returnEntrySize);
-				SettingsMarshaller.Encode(returnVal.Writer, auditService__get_settings_server__SMDeviceclient2, ch, mBrokers);
+				SettingsMarshaller.Encode(returnVal.Writer, settings, ch, mBrokers);
 				break;
 			}
 			default:

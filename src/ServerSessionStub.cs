@@ -76,13 +76,13 @@ namespace Ixvera.IFace.Auditi
 #line 74 "InterMediates/auditi.1.auditi.idl"
                     UserIdentification authenticatedUser = UserIdentificationMarshaller.Decode(data.Reader, ch, mBrokers);
 #line 75 "InterMediates/auditi.1.auditi.idl"
-                    string tempOutputDir = StringMarshaller.Decode(data.Reader, ch);
+                    string filepath = StringMarshaller.Decode(data.Reader, ch);
 #line default
                     ch.Free(data);
 
                     
 #line 84 "InterMediates/auditi.1.auditi.idl" 
-                    FileResult getAuditlogFileRetVal = Instance.GetAuditlogFile(authenticatedUser,tempOutputDir);
+                    FileResult getAuditlogFileRetVal = Instance.GetAuditlogFile(authenticatedUser,filepath);
 #line default
                     int getAuditlogFileSize = 0;
                     getAuditlogFileSize += FileResultMarshaller.SizeOf(getAuditlogFileRetVal);
@@ -114,7 +114,7 @@ namespace Ixvera.IFace.Auditi
 #line 169 "InterMediates/auditi.1.auditi.idl"
                     UserIdentification logLoginIdentification = UserIdentificationMarshaller.Decode(data.Reader, ch, mBrokers);
 #line 170 "InterMediates/auditi.1.auditi.idl"
-                    string source = StringMarshaller.Decode(data.Reader, ch);
+                    string warnings = StringMarshaller.Decode(data.Reader, ch);
 #line 171 "InterMediates/auditi.1.auditi.idl"
                     EventOutcome logLoginOutcome = EventOutcomeMarshaller.Decode(data.Reader, ch);
 #line default
@@ -122,7 +122,7 @@ namespace Ixvera.IFace.Auditi
 
                     
 #line 187 "InterMediates/auditi.1.auditi.idl" 
-                    Instance.LogLogin(logLoginIdentification,source,logLoginOutcome);
+                    Instance.LogLogin(logLoginIdentification,warnings,logLoginOutcome);
 #line default
                     int logLoginSize = 0;
                     returnStream = ch.Allocate(logLoginSize);
@@ -600,13 +600,13 @@ namespace Ixvera.IFace.Auditi
 #line 907 "InterMediates/auditi.1.auditi.idl"
                     EventOutcome logActionTriggeredOutcome = EventOutcomeMarshaller.Decode(data.Reader, ch);
 #line 908 "InterMediates/auditi.1.auditi.idl"
-                    string actionDetails = StringMarshaller.Decode(data.Reader, ch);
+                    string actionId = StringMarshaller.Decode(data.Reader, ch);
 #line default
                     ch.Free(data);
 
                     
 #line 924 "InterMediates/auditi.1.auditi.idl" 
-                    Instance.LogActionTriggered(logActionTriggeredIdentification,logActionTriggeredOutcome,actionDetails);
+                    Instance.LogActionTriggered(logActionTriggeredIdentification,logActionTriggeredOutcome,actionId);
 #line default
                     int logActionTriggeredSize = 0;
                     returnStream = ch.Allocate(logActionTriggeredSize);
@@ -656,15 +656,15 @@ namespace Ixvera.IFace.Auditi
 
                 case FunctionID.SERVERSESSION_LOG_SYSTEM_STATUS_CHANGED:
 #line 992 "InterMediates/auditi.1.auditi.idl"
-                    string status = StringMarshaller.Decode(data.Reader, ch);
+                    string item = StringMarshaller.Decode(data.Reader, ch);
 #line 995 "InterMediates/auditi.1.auditi.idl"
-                    string activeFilm = StringMarshaller.Decode(data.Reader, ch);
+                    string status = StringMarshaller.Decode(data.Reader, ch);
 #line default
                     ch.Free(data);
 
                     
 #line 1003 "InterMediates/auditi.1.auditi.idl" 
-                    Instance.LogSystemStatusChanged(status,activeFilm);
+                    Instance.LogSystemStatusChanged(item,status);
 #line default
                     int logSystemStatusChangedSize = 0;
                     returnStream = ch.Allocate(logSystemStatusChangedSize);
@@ -673,7 +673,7 @@ namespace Ixvera.IFace.Auditi
 
                 case FunctionID.SERVERSESSION_LOG_JOB_STATUS_CHANGED:
 #line 1016 "InterMediates/auditi.1.auditi.idl"
-                    Job jobStatusChanged = JobMarshaller.Decode(data.Reader, ch, mBrokers);
+                    Job job = JobMarshaller.Decode(data.Reader, ch, mBrokers);
 #line 1017 "InterMediates/auditi.1.auditi.idl"
                     JobStatus jobStatus = JobStatusMarshaller.Decode(data.Reader, ch);
 #line default
@@ -681,7 +681,7 @@ namespace Ixvera.IFace.Auditi
 
                     
 #line 1022 "InterMediates/auditi.1.auditi.idl" 
-                    Instance.LogJobStatusChanged(jobStatusChanged,jobStatus);
+                    Instance.LogJobStatusChanged(job,jobStatus);
 #line default
                     int logJobStatusChangedSize = 0;
                     returnStream = ch.Allocate(logJobStatusChangedSize);
@@ -720,9 +720,9 @@ namespace Ixvera.IFace.Auditi
                     break;
                 case FunctionID.SERVERSESSION_LOG_RAW_MESSAGE:
 #line 1068 "InterMediates/auditi.1.auditi.idl"
-                    string rawTitle = StringMarshaller.Decode(data.Reader, ch);
+                    string rawMessage = StringMarshaller.Decode(data.Reader, ch);
 #line 1069 "InterMediates/auditi.1.auditi.idl"
-                    string rawDetail = StringMarshaller.Decode(data.Reader, ch);
+                    string serverTime = StringMarshaller.Decode(data.Reader, ch);
 #line 1070 "InterMediates/auditi.1.auditi.idl"
                     EventSeverity rawSeverity = EventSeverityMarshaller.Decode(data.Reader, ch);
 #line default
@@ -730,7 +730,7 @@ namespace Ixvera.IFace.Auditi
 
                     
 #line 1075 "InterMediates/auditi.1.auditi.idl" 
-                    Instance.LogRawMessage(rawTitle,rawDetail,rawSeverity);
+                    Instance.LogRawMessage(rawMessage,serverTime,rawSeverity);
 #line default
                     int logRawMessageSize = 0;
                     returnStream = ch.Allocate(logRawMessageSize);
