@@ -15,13 +15,13 @@ public class PossibleValues {
         }
         if (orig.Values != null) {
             Values = new System.Collections.Generic.List<System.Collections.Generic.List<string?>?>(orig.Values.Count);
-            foreach(object? listItem in orig.Values) {
+            foreach(var listItem in orig.Values) {
                 if (listItem == null) {
                     Values.Add(null);
                     continue;
                 }
-                var newListItem = new System.Collections.Generic.List<string?>(((System.Collections.Generic.List<string?>)listItem!).Count);
-                foreach(string? listItem1 in (System.Collections.Generic.List<string?>)listItem) {
+                var newListItem = new System.Collections.Generic.List<string?>(listItem.Count);
+                foreach(string? listItem1 in listItem) {
                     newListItem.Add(listItem1);
                 }
                 Values.Add(newListItem);

@@ -30,8 +30,7 @@ namespace Ixvera.IFace.Auditi
             }
             else
             {
-                // NOTE: Cast 'object' type 'Settings' to 'IProxy' on the client side.
-                IProxy proxy = (object)settings as IProxy;
+                IProxy proxy = settings as IProxy;
                 toSend.Write(proxy.StubId);
             }
         }
