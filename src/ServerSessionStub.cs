@@ -67,8 +67,7 @@ namespace Ixvera.IFace.Auditi
                 case FunctionID.SERVERSESSION_UNREGISTER:
                     ch.Free(data);
                     Instance.Unregister();
-                    int unregisterSize = 0;
-                    returnStream = ch.Allocate(unregisterSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -105,8 +104,7 @@ namespace Ixvera.IFace.Auditi
 #line 145 "InterMediates/auditi.1.auditi.idl" 
                     Instance.ClearAuditlog(clearAuditlogIdentification);
 #line default
-                    int clearAuditlogSize = 0;
-                    returnStream = ch.Allocate(clearAuditlogSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -124,8 +122,7 @@ namespace Ixvera.IFace.Auditi
 #line 187 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogLogin(logLoginIdentification,warnings,logLoginOutcome);
 #line default
-                    int logLoginSize = 0;
-                    returnStream = ch.Allocate(logLoginSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -141,8 +138,7 @@ namespace Ixvera.IFace.Auditi
 #line 212 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogLogout(logLogoutIdentification,logLogoutOutcome);
 #line default
-                    int logLogoutSize = 0;
-                    returnStream = ch.Allocate(logLogoutSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -160,8 +156,7 @@ namespace Ixvera.IFace.Auditi
 #line 254 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogSendUserPasswordResetEmail(emailAddress,sendUserPasswordResetEmailIdentification,sendUserPasswordResetEmailOutcome);
 #line default
-                    int logSendUserPasswordResetEmailSize = 0;
-                    returnStream = ch.Allocate(logSendUserPasswordResetEmailSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -177,8 +172,7 @@ namespace Ixvera.IFace.Auditi
 #line 298 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditUserPassword(logEditUserPasswordIdentification,logEditUserPasswordOutcome);
 #line default
-                    int logEditUserPasswordSize = 0;
-                    returnStream = ch.Allocate(logEditUserPasswordSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -198,8 +192,7 @@ namespace Ixvera.IFace.Auditi
 #line 329 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditDomainConfiguration(logEditDomainConfigurationIdentification,domainConfiguration,domainActionDetail,logEditDomainConfigurationOutcome);
 #line default
-                    int logEditDomainConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditDomainConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -219,8 +212,7 @@ namespace Ixvera.IFace.Auditi
 #line 360 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditUserConfiguration(logEditUserConfigurationIdentification,userId,userActionDetail,logEditUserConfigurationOutcome);
 #line default
-                    int logEditUserConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditUserConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -240,8 +232,7 @@ namespace Ixvera.IFace.Auditi
 #line 391 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditGroupConfiguration(logEditGroupConfigurationIdentification,groupId,groupActionDetail,logEditGroupConfigurationOutcome);
 #line default
-                    int logEditGroupConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditGroupConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -261,8 +252,7 @@ namespace Ixvera.IFace.Auditi
 #line 422 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditOperatorPanelConfiguration(logEditOperatorPanelConfigurationIdentification,operatorPanelConfId,operatorPanelConfActionDetail,logEditOperatorPanelConfigurationOutcome);
 #line default
-                    int logEditOperatorPanelConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditOperatorPanelConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -282,8 +272,7 @@ namespace Ixvera.IFace.Auditi
 #line 452 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditWorkflowConfiguration(logEditWorkflowConfigurationIdentification,workflowConfId,workflowConfActionDetail,logEditWorkflowConfigurationOutcome);
 #line default
-                    int logEditWorkflowConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditWorkflowConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -303,8 +292,7 @@ namespace Ixvera.IFace.Auditi
 #line 482 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditHotfolderConfiguration(logEditHotfolderConfigurationIdentification,hotfolderConfId,hotfolderConfActionDetail,logEditHotfolderConfigurationOutcome);
 #line default
-                    int logEditHotfolderConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditHotfolderConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -324,8 +312,7 @@ namespace Ixvera.IFace.Auditi
 #line 512 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditSecureDocboxConfiguration(logEditSecureDocboxConfigurationIdentification,secureDocboxConfId,secureDocboxConfActionDetail,logEditSecureDocboxConfigurationOutcome);
 #line default
-                    int logEditSecureDocboxConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditSecureDocboxConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -345,8 +332,7 @@ namespace Ixvera.IFace.Auditi
 #line 542 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditCopyDestinationConfiguration(logEditCopyDestinationConfigurationIdentification,copyDestinationConfId,copyDestinationConfActionDetail,logEditCopyDestinationConfigurationOutcome);
 #line default
-                    int logEditCopyDestinationConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditCopyDestinationConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -366,8 +352,7 @@ namespace Ixvera.IFace.Auditi
 #line 572 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditScanProfilesConfiguration(logEditScanProfilesConfigurationIdentification,scanProfilesConfId,scanProfilesConfActionDetail,logEditScanProfilesConfigurationOutcome);
 #line default
-                    int logEditScanProfilesConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditScanProfilesConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -387,8 +372,7 @@ namespace Ixvera.IFace.Auditi
 #line 602 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditSmbConfiguration(logEditSmbConfigurationIdentification,smbConfId,smbConfActionDetail,logEditSmbConfigurationOutcome);
 #line default
-                    int logEditSmbConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditSmbConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -408,8 +392,7 @@ namespace Ixvera.IFace.Auditi
 #line 632 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditFontConfiguration(logEditFontConfigurationIdentification,fontConfId,fontConfActionDetail,logEditFontConfigurationOutcome);
 #line default
-                    int logEditFontConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditFontConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -429,8 +412,7 @@ namespace Ixvera.IFace.Auditi
 #line 662 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditRemoteManagerConfiguration(logEditRemoteManagerConfigurationIdentification,remoteManagerConfId,remoteManagerConfActionDetail,logEditRemoteManagerConfigurationOutcome);
 #line default
-                    int logEditRemoteManagerConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditRemoteManagerConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -450,8 +432,7 @@ namespace Ixvera.IFace.Auditi
 #line 692 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditBackups(logEditBackupsIdentification,backupId,backupActionDetail,logEditBackupsOutcome);
 #line default
-                    int logEditBackupsSize = 0;
-                    returnStream = ch.Allocate(logEditBackupsSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -471,8 +452,7 @@ namespace Ixvera.IFace.Auditi
 #line 722 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditTrustedCertificates(logEditTrustedCertificatesIdentification,trustedCertificateConfId,trustedCertificateConfActionDetail,logEditTrustedCertificatesOutcome);
 #line default
-                    int logEditTrustedCertificatesSize = 0;
-                    returnStream = ch.Allocate(logEditTrustedCertificatesSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -492,8 +472,7 @@ namespace Ixvera.IFace.Auditi
 #line 752 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditIpsecConfiguration(logEditIpsecConfigurationIdentification,ipsecConfId,ipsecConfActionDetail,logEditIpsecConfigurationOutcome);
 #line default
-                    int logEditIpsecConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditIpsecConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -513,8 +492,7 @@ namespace Ixvera.IFace.Auditi
 #line 782 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditSystemUpdates(logEditSystemUpdatesIdentification,systemUpdatesConfId,systemUpdateActionDetail,logEditSystemUpdatesOutcome);
 #line default
-                    int logEditSystemUpdatesSize = 0;
-                    returnStream = ch.Allocate(logEditSystemUpdatesSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -534,8 +512,7 @@ namespace Ixvera.IFace.Auditi
 #line 812 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditRemoteUpdates(logEditRemoteUpdatesIdentification,remoteUpdatesConfId,remoteUpdateActionDetail,logEditRemoteUpdatesOutcome);
 #line default
-                    int logEditRemoteUpdatesSize = 0;
-                    returnStream = ch.Allocate(logEditRemoteUpdatesSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -555,8 +532,7 @@ namespace Ixvera.IFace.Auditi
 #line 842 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditWindowsUpdates(logEditWindowsUpdatesIdentification,windowsUpdatesConfId,windowsUpdateConfActionDetail,logEditWindowsUpdatesOutcome);
 #line default
-                    int logEditWindowsUpdatesSize = 0;
-                    returnStream = ch.Allocate(logEditWindowsUpdatesSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -572,8 +548,7 @@ namespace Ixvera.IFace.Auditi
 #line 866 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogPasswordChange(logPasswordChangeIdentification,logPasswordChangeOutcome);
 #line default
-                    int logPasswordChangeSize = 0;
-                    returnStream = ch.Allocate(logPasswordChangeSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -589,8 +564,7 @@ namespace Ixvera.IFace.Auditi
 #line 893 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogConfigurationChanged(logConfigurationChangedIdentification,itemsChanged);
 #line default
-                    int logConfigurationChangedSize = 0;
-                    returnStream = ch.Allocate(logConfigurationChangedSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -608,8 +582,7 @@ namespace Ixvera.IFace.Auditi
 #line 924 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogActionTriggered(logActionTriggeredIdentification,logActionTriggeredOutcome,actionId);
 #line default
-                    int logActionTriggeredSize = 0;
-                    returnStream = ch.Allocate(logActionTriggeredSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -623,8 +596,7 @@ namespace Ixvera.IFace.Auditi
 #line 942 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogSystemSecureWipe(logSystemSecureWipeIdentification);
 #line default
-                    int logSystemSecureWipeSize = 0;
-                    returnStream = ch.Allocate(logSystemSecureWipeSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -635,8 +607,7 @@ namespace Ixvera.IFace.Auditi
 #line 959 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogReinstallationConfirmed();
 #line default
-                    int logReinstallationConfirmedSize = 0;
-                    returnStream = ch.Allocate(logReinstallationConfirmedSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
                 case FunctionID.SERVERSESSION_LOG_SYSTEM_REINSTALLED:
@@ -649,8 +620,7 @@ namespace Ixvera.IFace.Auditi
 #line 979 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogSystemReinstalled(reinstallReason);
 #line default
-                    int logSystemReinstalledSize = 0;
-                    returnStream = ch.Allocate(logSystemReinstalledSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -666,8 +636,7 @@ namespace Ixvera.IFace.Auditi
 #line 1003 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogSystemStatusChanged(item,status);
 #line default
-                    int logSystemStatusChangedSize = 0;
-                    returnStream = ch.Allocate(logSystemStatusChangedSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -683,8 +652,7 @@ namespace Ixvera.IFace.Auditi
 #line 1022 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogJobStatusChanged(job,jobStatus);
 #line default
-                    int logJobStatusChangedSize = 0;
-                    returnStream = ch.Allocate(logJobStatusChangedSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -702,8 +670,7 @@ namespace Ixvera.IFace.Auditi
 #line 1042 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogJobAction(user,jobs,jobAction);
 #line default
-                    int logJobActionSize = 0;
-                    returnStream = ch.Allocate(logJobActionSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -714,8 +681,7 @@ namespace Ixvera.IFace.Auditi
 #line 1051 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogIntegrityGuardTriggered();
 #line default
-                    int logIntegrityGuardTriggeredSize = 0;
-                    returnStream = ch.Allocate(logIntegrityGuardTriggeredSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
                 case FunctionID.SERVERSESSION_LOG_RAW_MESSAGE:
@@ -732,8 +698,7 @@ namespace Ixvera.IFace.Auditi
 #line 1075 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogRawMessage(rawMessage,serverTime,rawSeverity);
 #line default
-                    int logRawMessageSize = 0;
-                    returnStream = ch.Allocate(logRawMessageSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 
@@ -753,8 +718,7 @@ namespace Ixvera.IFace.Auditi
 #line 1105 "InterMediates/auditi.1.auditi.idl" 
                     Instance.LogEditWebdavConfiguration(logEditIdentification,webdavConfId,webdavConfActionDetail,logEditOutcome);
 #line default
-                    int logEditWebdavConfigurationSize = 0;
-                    returnStream = ch.Allocate(logEditWebdavConfigurationSize);
+                    returnStream = ch.Allocate(0);
                     
                     break;
 

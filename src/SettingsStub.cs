@@ -58,8 +58,7 @@ class SettingsStub : Ixvera.Proglibs.Ipc2.IStub {
             ch.Free(data);
             
             Instance.SetSetting(settingItems);
-            int marshalledReturnParametersSize = 0;
-            returnParameters = ch.Allocate(marshalledReturnParametersSize);
+            returnParameters = ch.Allocate(0);
             break;
         }
         
